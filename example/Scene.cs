@@ -32,8 +32,9 @@ public static class Scene
     public static Game Build()
     {
         Game game = Add<Game>("game");
-        game.gameObject.AddComponent<VToast>().text = Add<Text>("toast", game.transform);
-        game.GetComponent<VToast>().text.gameObject.SetActive(false);
+        VToast toast = game.gameObject.AddComponent<VToast>();
+        toast.text = Add<Text>("toast", game.transform);
+        toast.text.gameObject.SetActive(false);
         game.rxPopup = Add<RxPopup>("popup", game.transform);
         game.rxPopup.gameObject.SetActive(false);
         game.rxPopup.text = Add<Text>("popupText", game.rxPopup.transform);
