@@ -113,7 +113,7 @@ public class GameMode : MonoBehaviour
 
 
 
-        phraseL = IxbeVel.parseString(Application.systemLanguage == SystemLanguage.Russian ? ruPhrase : enPhrase, "|");
+        phraseL = Utils.parseString(Application.systemLanguage == SystemLanguage.Russian ? ruPhrase : enPhrase, "|");
         int randPhrase = UnityEngine.Random.Range(0, phraseL.Count);
         animalText.text = phraseL[randPhrase];
 
@@ -135,7 +135,7 @@ public class GameMode : MonoBehaviour
     {
         CheckOldPlayer();
 
-        List<string> categoryRestrictPhraseL = IxbeVel.parseString(Application.systemLanguage == SystemLanguage.Russian ? groupContentL[3].ruPhrase : groupContentL[3].enPhrase, "|");
+        List<string> categoryRestrictPhraseL = Utils.parseString(Application.systemLanguage == SystemLanguage.Russian ? groupContentL[3].ruPhrase : groupContentL[3].enPhrase, "|");
 
         for (int ii = 0; ii < groupContentL.Count; ii++)
         {
@@ -148,7 +148,7 @@ public class GameMode : MonoBehaviour
                     Button btn = Instantiate(btnIconPrefab);
                     btn.transform.SetParent(groupTransL[ii]);
                     btn.transform.localScale = Vector3.one;
-                    IxbeVel.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = groupContentL[ii].spriteL[jj];
+                    Utils.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = groupContentL[ii].spriteL[jj];
 
                     BtnClickAndLock(btn, jjj, iii);
 
@@ -169,7 +169,7 @@ public class GameMode : MonoBehaviour
         for (int ii = 0; ii < groupBtnL.Count; ii++)
         {
             int iii = ii;
-            IxbeVel.findChildObj(groupBtnL[iii].transform, "lock").SetActive(lockCategoryList[iii] && PlayerPrefs.GetInt("category_" + iii, 0) == 0 && !isOldPlayer);
+            Utils.findChildObj(groupBtnL[iii].transform, "lock").SetActive(lockCategoryList[iii] && PlayerPrefs.GetInt("category_" + iii, 0) == 0 && !isOldPlayer);
 
             groupBtnL[iii].OnClickAsObservable().Subscribe(_ =>
             {
@@ -192,7 +192,7 @@ public class GameMode : MonoBehaviour
                         {
                             game.rxPopup.gameObject.SetActive(false);
                             PlayerPrefs.SetInt("category_" + iii, 1);
-                            IxbeVel.findChildObj(groupBtnL[iii].transform, "lock").SetActive(lockCategoryList[iii] && PlayerPrefs.GetInt("category_" + iii, 0) == 0 && !isOldPlayer);
+                            Utils.findChildObj(groupBtnL[iii].transform, "lock").SetActive(lockCategoryList[iii] && PlayerPrefs.GetInt("category_" + iii, 0) == 0 && !isOldPlayer);
                         })
                         .AddTo(adsDisposible);
                 }
@@ -204,7 +204,7 @@ public class GameMode : MonoBehaviour
 
         //Squeak mode
 
-        List<string> squeakGroupLevelPhraseL = IxbeVel.parseString(Application.systemLanguage == SystemLanguage.Russian ? squeakGroupContent.ruPhrase : squeakGroupContent.enPhrase, "|");
+        List<string> squeakGroupLevelPhraseL = Utils.parseString(Application.systemLanguage == SystemLanguage.Russian ? squeakGroupContent.ruPhrase : squeakGroupContent.enPhrase, "|");
 
         for (int ii = 0; ii < squeakGroupContent.spriteL.Count; ii++)
         {
@@ -212,10 +212,10 @@ public class GameMode : MonoBehaviour
             Button btn = Instantiate(btnSqueakPrefPrefab);
             btn.transform.SetParent(squeakTrans);
             btn.transform.localScale = Vector3.one;
-            IxbeVel.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = squeakGroupContent.spriteL[ii];
+            Utils.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = squeakGroupContent.spriteL[ii];
             btn.GetComponentInChildren<Text>().text = squeakGroupLevelPhraseL[ii];
 
-            IxbeVel.findChildObj(btn.transform, "lock").SetActive(squeakGroupContent.lockL[iii] && PlayerPrefs.GetInt("sound_squeak_" + iii, 0) == 0);
+            Utils.findChildObj(btn.transform, "lock").SetActive(squeakGroupContent.lockL[iii] && PlayerPrefs.GetInt("sound_squeak_" + iii, 0) == 0);
 
             btn.OnClickAsObservable().Subscribe(_ =>
             {
@@ -240,7 +240,7 @@ public class GameMode : MonoBehaviour
                         {
                             game.rxPopup.gameObject.SetActive(false);
                             PlayerPrefs.SetInt("sound_squeak_" + iii, 1);
-                            IxbeVel.findChildObj(btn.transform, "lock").SetActive(squeakGroupContent.lockL[iii] && PlayerPrefs.GetInt("sound_squeak_" + iii, 0) == 0);
+                            Utils.findChildObj(btn.transform, "lock").SetActive(squeakGroupContent.lockL[iii] && PlayerPrefs.GetInt("sound_squeak_" + iii, 0) == 0);
                         })
                         .AddTo(adsDisposible);
                 }
@@ -263,7 +263,7 @@ public class GameMode : MonoBehaviour
 
     private void BtnClickAndLock(Button btn2, int jj, int ii)
     {
-        IxbeVel.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0 && isOldPlayer);
+        Utils.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0 && isOldPlayer);
 
         btn2.OnClickAsObservable().Subscribe(_ =>
         {
@@ -287,7 +287,7 @@ public class GameMode : MonoBehaviour
                     {
                         game.rxPopup.gameObject.SetActive(false);
                         PlayerPrefs.SetInt("sound_" + jj + "_" + ii, 1);
-                        IxbeVel.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0);
+                        Utils.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0);
                     })
                     .AddTo(adsDisposible);
             }

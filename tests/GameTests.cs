@@ -20,7 +20,7 @@ public class GameTests
 
     bool Playing(AudioClip clip) => VSound.sourceL.Any(s => s.isPlaying && s.clip == clip);
 
-    bool Locked(Component btn) => IxbeVel.findChildObj(btn.transform, "lock").activeSelf;
+    bool Locked(Component btn) => Utils.findChildObj(btn.transform, "lock").activeSelf;
 
     Button Child(Transform parent, int ii) => parent.GetChild(ii).GetComponent<Button>();
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class IxbeVel
+public static class Utils
 {
     public static List<string> parseString(string text, string separator) => new List<string>(text.Split(separator));
 
