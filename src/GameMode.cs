@@ -586,7 +586,7 @@ public class GameMode : MonoBehaviour
         }
         bool task = false;
 
-        UniAndroidPermission.RequestPremission(AndroidPermission.RECORD_AUDIO,
+        UniAndroidPermission.RequestPermission(AndroidPermission.RECORD_AUDIO,
             () => microphone.Record(),
             () => task = false
         );

@@ -8,7 +8,7 @@ public static class UniAndroidPermission
 {
     public static HashSet<AndroidPermission> permitted = new HashSet<AndroidPermission>();
     public static bool IsPermitted(AndroidPermission permission) => permitted.Contains(permission);
-    public static void RequestPremission(AndroidPermission permission, Action onAllow, Action onDeny)
+    public static void RequestPermission(AndroidPermission permission, Action onAllow, Action onDeny)
     {
         permitted.Add(permission);
         onAllow();
