@@ -141,8 +141,6 @@ public class GameMode : MonoBehaviour
         {
             for (int jj = 0; jj < groupContentL[ii].clipL.Count; jj++)
             {
-                int iii = jj;
-                int jjj = ii;
                 if (ii != 3)
                 {
                     Button btn = Instantiate(btnIconPrefab);
@@ -150,7 +148,7 @@ public class GameMode : MonoBehaviour
                     btn.transform.localScale = Vector3.one;
                     Utils.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = groupContentL[ii].spriteL[jj];
 
-                    BtnClickAndLock(btn, jjj, iii);
+                    BtnClickAndLock(btn, ii, jj);
 
                 }
                 else
@@ -160,7 +158,7 @@ public class GameMode : MonoBehaviour
                     btn2.transform.localScale = Vector3.one;
                     btn2.GetComponentInChildren<Text>().text = categoryRestrictPhraseL[jj];
 
-                    BtnClickAndLock(btn2, jjj, iii);
+                    BtnClickAndLock(btn2, ii, jj);
                 }
 
             }
@@ -261,18 +259,18 @@ public class GameMode : MonoBehaviour
         squeakValue.Subscribe(x => squeakSound.pitch = x).AddTo(this);
     }
 
-    private void BtnClickAndLock(Button btn2, int jj, int ii)
+    private void BtnClickAndLock(Button btn, int group, int sound)
     {
-        Utils.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0 && isOldPlayer);
+        Utils.findChildObj(btn.transform, "lock").SetActive(groupContentL[group].lockL[sound] && PlayerPrefs.GetInt("sound_" + group + "_" + sound, 0) == 0 && isOldPlayer);
 
-        btn2.OnClickAsObservable().Subscribe(_ =>
+        btn.OnClickAsObservable().Subscribe(_ =>
         {
 
             VSound.StopAllSounds();
 
-            if (!groupContentL[jj].lockL[ii] || PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 1 || !isOldPlayer)
+            if (!groupContentL[group].lockL[sound] || PlayerPrefs.GetInt("sound_" + group + "_" + sound, 0) == 1 || !isOldPlayer)
             {
-                VSound.Play(groupContentL[jj].clipL[ii]);
+                VSound.Play(groupContentL[group].clipL[sound]);
             }
             else
             {
@@ -286,8 +284,8 @@ public class GameMode : MonoBehaviour
 
                     {
                         game.rxPopup.gameObject.SetActive(false);
-                        PlayerPrefs.SetInt("sound_" + jj + "_" + ii, 1);
-                        Utils.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii, 0) == 0);
+                        PlayerPrefs.SetInt("sound_" + group + "_" + sound, 1);
+                        Utils.findChildObj(btn.transform, "lock").SetActive(groupContentL[group].lockL[sound] && PlayerPrefs.GetInt("sound_" + group + "_" + sound, 0) == 0);
                     })
                     .AddTo(adsDisposible);
             }
@@ -548,9 +546,7 @@ public class GameMode : MonoBehaviour
         {
             for (int jj = 0; jj < groupContentL[ii].clipL.Count; jj++)
             {
-                int iii = jj;
-                int jjj = ii;
-                if (PlayerPrefs.GetInt("sound_" + jjj + "_" + iii, 0) == 1)
+                if (PlayerPrefs.GetInt("sound_" + ii + "_" + jj, 0) == 1)
                 {
                     isOldPlayer = true;
                     return;
