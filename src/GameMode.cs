@@ -580,13 +580,13 @@ public class GameMode : MonoBehaviour
         {
             return true;
         }
-        bool task = false;
+        bool permitted = false;
 
         UniAndroidPermission.RequestPermission(AndroidPermission.RECORD_AUDIO,
             () => microphone.Record(),
-            () => task = false
+            () => permitted = false
         );
-        return task;
+        return permitted;
     }
 
 }
